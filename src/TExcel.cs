@@ -111,10 +111,12 @@ namespace WELROFEN.Excel {
 		string openedFile = null;
 
 		/// <summary>
-		/// Takes the last item of the 1-based Workbooks collection as the book just opened.
+		/// Takes the last item of the 1-based Workbooks collection as the book just opened, and
+		/// its file as the last opened file.
 		/// </summary>
 		void Excel_WorkbookOpen(Excel.Workbook Wb) {
 			book = excel.Workbooks[excel.Workbooks.Count];
+			openedFile = Wb.FullName;
 		}
 
 		public string ActiveCell {
@@ -133,7 +135,7 @@ namespace WELROFEN.Excel {
 				return tuple;
 			}
 			set { 
-				range.Interior.ColorIndex = System.Drawing.Color.FromArgb(value[0], value[1], value[2]);  
+				range.Interior.Color = System.Drawing.Color.FromArgb(value[0], value[1], value[2]);  
 			}
 		}
 
@@ -518,8 +520,8 @@ namespace WELROFEN.Excel {
 				// four zeros.
 				int [] values = new int[4];
 				Excel.Range rg = GetRangeObject(address);
-				values[0] = rg.Row + 1;
-				values[1] = rg.Column + 1;
+				values[0] = rg.Row;
+				values[1] = rg.Column;
 				values[2] = values[0] + rg.Rows.Count - 1;
 				values[3] = values[1] + rg.Columns.Count - 1;
 				return values;
