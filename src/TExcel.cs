@@ -427,9 +427,9 @@ namespace WELROFEN.Excel {
 		public Object Where { 
 			get { 
 				// Converts points to 96-dpi pixels by dividing by 0.75; a Top of 300 points gives
-				// 400. Order is {top, left, height, width}, and left is reduced by one.
+				// 400. Order is {top, left, height, width}.
 				int[] rect = {(int)Math.Floor(excel.Top/0.75), 
-					(int)Math.Floor(excel.Left/0.75)-1, 
+					(int)Math.Floor(excel.Left/0.75), 
 					(int)Math.Floor(excel.Height/0.75), 
 				(int)Math.Floor(excel.Width/0.75)};
 				return  rect;
@@ -786,7 +786,7 @@ namespace WELROFEN.Excel {
 		}
 
 		/// <summary>
-		/// The first element is the macro name. Arrays of 2 to 13 elements (one to twelve
+		/// The first element is the macro name. Arrays of 1 to 13 elements (no argument to twelve
 		/// arguments) are run; any other length throws. An argument of any other type does nothing.
 		/// </summary>
 		public void Run(object macroAndArgs) {
@@ -796,6 +796,9 @@ namespace WELROFEN.Excel {
 			} else if(macroAndArgs is string []) {
 				string [] ma = (string [])macroAndArgs;
 				switch(ma.Length) {
+					case 1:
+						excel.Run(ma[0]);
+						break;
 					case 2:
 						excel.Run(ma[0], ma[1]);
 						break;
@@ -838,6 +841,9 @@ namespace WELROFEN.Excel {
 			} else if(macroAndArgs is object []) {
 				object [] ma = (object [])macroAndArgs;
 				switch(ma.Length) {
+					case 1:
+						excel.Run(ma[0]);
+						break;
 					case 2:
 						excel.Run(ma[0], ma[1]);
 						break;
