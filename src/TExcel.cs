@@ -1079,7 +1079,34 @@ namespace WELROFEN.Excel {
 			}
 		}
 
+		/// <summary>
+		/// Heights must have at least as many entries as rows. Screen updating is switched off
+		/// for the loop and always set back to true, not to its earlier value.
+		/// </summary>
 		public void SetRowHeights(object sht, object rows, object heights){
+			sheet = GetSheetObject(sht);
+			try {
+				excel.ScreenUpdating = false;
+				int [] rrows;
+				if(rows is int[])
+					rrows = (int [])rows;
+				else 	
+					rrows = new int[] {(int)rows};
+				int [] hrows;
+				if(heights is int[])
+					hrows = (int [])heights;
+				else 	
+					hrows = new int[] {(int)heights};
+				for(int n=0; n<rrows.Length; n++) {
+					// Builds a whole-row address such as "3:3".
+					Excel.Range rg2 = GetRangeObject(rrows[n]+":"+rrows[n]);
+					rg2.RowHeight = hrows[n];
+				}
+			} catch(Exception ex) {
+				MessageBox.Show(ex.Message);
+			} finally {
+				excel.ScreenUpdating = true;
+			}
 		}
 
 		/// <summary>

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Windows.Forms;
 using Xunit;
 
 namespace WELROFEN.Excel.Tests {
@@ -160,12 +159,8 @@ namespace WELROFEN.Excel.Tests {
 			events.CellDataChanged += d => cell = d;
 			events.SheetDataChanged += () => sheet = true;
 			xl.MatrixDataRange = "A1:B1";
-			Timer timer = new Timer { Interval = 100 };
-			timer.Tick += (s, e) => { foreach(Form form in Application.OpenForms.Cast<Form>().ToArray()) form.Close(); };
-			timer.Start();
 			xl.Select("B1");
-			xl.Value = 7;
-			timer.Stop();
+			Host.Dismissing(() => xl.Value = 7);
 			Assert.Equal(new object[] { null, 7.0 }, Host.Cells(data));
 			Assert.Same(data, cell);
 			Assert.True(sheet);

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Windows.Forms;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -31,6 +32,18 @@ namespace WELROFEN.Excel.Tests {
 			Directory.CreateDirectory(Path.GetDirectoryName(path));
 			File.WriteAllLines(path, lines);
 			return path;
+		}
+
+		/// <summary>Runs an action that may show a MessageBox, closing it as the user would.</summary>
+		public static void Dismissing(Action action) {
+			Timer timer = new Timer { Interval = 100 };
+			timer.Tick += (s, e) => { foreach(Form form in Application.OpenForms.Cast<Form>().ToArray()) form.Close(); };
+			timer.Start();
+			try {
+				action();
+			} finally {
+				timer.Dispose();
+			}
 		}
 
 		public static object[] Cells(object values) {
