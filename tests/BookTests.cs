@@ -27,6 +27,7 @@ namespace WELROFEN.Excel.Tests {
 			Assert.Equal("Book1", xl.BookName);
 			Assert.Equal(3, xl.SheetNames.Length);
 			Host.Excel(xl).Workbooks["Book2"].Activate();
+			Assert.Equal("Book2", xl.BookName);
 			xl.ActivateCurrentWorkbook();
 			Assert.Equal("Book2", Host.Excel(xl).ActiveWorkbook.Name);
 			xl.WorkbookVisible = false;
