@@ -130,18 +130,18 @@ namespace WELROFEN.Excel {
 
 		public int[] BackColor {			
 			get { 
-				System.Drawing.Color xc = (System.Drawing.Color)range.Interior.Color;
+				System.Drawing.Color xc = System.Drawing.ColorTranslator.FromOle(Convert.ToInt32(range.Interior.Color));
 				int[] tuple = {xc.R, xc.G, xc.B};
 				return tuple;
 			}
 			set { 
-				range.Interior.Color = System.Drawing.Color.FromArgb(value[0], value[1], value[2]);  
+				range.Interior.Color = System.Drawing.ColorTranslator.ToOle(System.Drawing.Color.FromArgb(value[0], value[1], value[2]));  
 			}
 		}
 
 		public System.Drawing.Color BackGroundColor {			
-			get { return (System.Drawing.Color)range.Interior.Color;  }
-			set { range.Interior.Color = value;  }
+			get { return System.Drawing.ColorTranslator.FromOle(Convert.ToInt32(range.Interior.Color));  }
+			set { range.Interior.Color = System.Drawing.ColorTranslator.ToOle(value);  }
 		}
 
 		public string BookName { 
@@ -680,9 +680,9 @@ namespace WELROFEN.Excel {
 				string [] nc = fileName.Split(',');
 				for(int n=0; n<nc.Length; n++)
 					if(readOnly)
-						books.Open(nc[n],System.Type.Missing,(System.Boolean)true);
+						books.Open(nc[n].Trim(),System.Type.Missing,(System.Boolean)true);
 					else
-						books.Open(nc[n]);
+						books.Open(nc[n].Trim());
 			} else {
 				if(readOnly)
 					books.Open(fileName,System.Type.Missing,(System.Boolean)true);
@@ -1009,7 +1009,7 @@ namespace WELROFEN.Excel {
 						fileMode = Excel.XlFileFormat.xlDIF;
 						break;	
 					case 23:
-						fileMode = Excel.XlFileFormat.xlCSV;
+						fileMode = Excel.XlFileFormat.xlCSVWindows;
 						break;	
 					case 51:
 						fileMode = Excel.XlFileFormat.xlOpenXMLWorkbook;
@@ -1213,7 +1213,6 @@ namespace WELROFEN.Excel {
 				sheet = (Excel.Worksheet)excel.ActiveWorkbook.ActiveSheet;
 				range = GetRangeObject(MatrixDataRange);
 				object dd = range.Value2;
-				MessageBox.Show("EnableEvents is currently set to " + (excel.EnableEvents ? "true" : "false"));
 				DataChanged(dd);
 				CellDataChanged(dd);			
 				SheetDataChanged();

@@ -161,7 +161,7 @@ namespace WELROFEN.Excel.Tests {
 			events.SheetDataChanged += () => sheet = true;
 			xl.MatrixDataRange = "A1:B1";
 			xl.Select("B1");
-			Host.Dismissing(() => xl.Value = 7);
+			Assert.False(Host.Dismissing(() => xl.Value = 7));
 			Assert.Equal(new object[] { null, 7.0 }, Host.Cells(data));
 			Assert.Same(data, cell);
 			Assert.True(sheet);

@@ -13,6 +13,7 @@ namespace WELROFEN.Excel.Tests {
 		public void FormatsTheSelectedCells() {
 			ITExcel xl = Host.Start(1);
 			xl.Select("B2:C3");
+			Assert.Equal(new[] { 255, 255, 255 }, xl.BackColor);
 			xl.BackColorIndex = 6;
 			xl.BackColor = new[] { 10, 20, 30 };
 			xl.BorderLineStyle = 1;
@@ -28,6 +29,7 @@ namespace WELROFEN.Excel.Tests {
 			xl.Select("C3");
 			Assert.Equal(6, xl.BackColorIndex);
 			Assert.Equal(new[] { 10, 20, 30 }, xl.BackColor);
+			Assert.Equal(1971210, Host.Excel(xl).Range["C3"].Interior.Color);
 			Assert.Equal(1, xl.BorderLineStyle);
 			Assert.Equal(-4138, xl.BorderWeight);
 			Assert.True(xl.FontBold && xl.FontItalic);
@@ -40,7 +42,7 @@ namespace WELROFEN.Excel.Tests {
 			xl.HorizontalAlignment = "sideways";
 			xl.Select("C3");
 			Assert.Equal("@", xl.Format);
-			Assert.Equal(Color.Red, xl.BackGroundColor);
+			Assert.Equal(Color.Red.ToArgb(), xl.BackGroundColor.ToArgb());
 			Assert.Equal("general", xl.HorizontalAlignment);
 			xl.Close();
 		}

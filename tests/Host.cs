@@ -34,16 +34,21 @@ namespace WELROFEN.Excel.Tests {
 			return path;
 		}
 
-		/// <summary>Runs an action that may show a MessageBox, closing it as the user would.</summary>
-		public static void Dismissing(Action action) {
+		/// <summary>
+		/// Runs an action that may show a MessageBox, closing it as the user would, and tells
+		/// whether one was shown.
+		/// </summary>
+		public static bool Dismissing(Action action) {
+			bool shown = false;
 			Timer timer = new Timer { Interval = 100 };
-			timer.Tick += (s, e) => { foreach(Form form in Application.OpenForms.Cast<Form>().ToArray()) form.Close(); };
+			timer.Tick += (s, e) => { foreach(Form form in Application.OpenForms.Cast<Form>().ToArray()) { shown = true; form.Close(); } };
 			timer.Start();
 			try {
 				action();
 			} finally {
 				timer.Dispose();
 			}
+			return shown;
 		}
 
 		public static object[] Cells(object values) {
