@@ -78,11 +78,11 @@ namespace WELROFEN.Excel {
 			return new IntPtr(SetWindowLong32(hWnd, nIndex, dwNewLong.ToInt32()));
 		}
 
-		// EXE equivalents of C# constants HWND_TOPMOST and HWND_NOTOPMOST:
+		// The Win32 constants HWND_TOPMOST and HWND_NOTOPMOST:
         public IntPtr HWND_TOPMOST = new IntPtr(-1);
         public IntPtr HWND_NOTOPMOST = new IntPtr(-2);
 
-        // EXE equivalents of C# constants SWP_NOSIZE: & SWP_NOMOVE
+        // The Win32 constants SWP_NOSIZE and SWP_NOMOVE:
         public int SWP_NOSIZE = 0x0001;
         public int SWP_NOMOVE = 0x0002;
 		// end extern functions declarations.
@@ -150,10 +150,10 @@ namespace WELROFEN.Excel {
 
 		public string[] BookNames { 
 			get { 
-				string[] xx = new string[books.Count]; 
+				string[] names = new string[books.Count]; 
 				// COM collections are 1-based, hence 1+i.
-				for(int i=0; i<books.Count; i++) xx[i] = books[1+i].Name;
-				return xx; 
+				for(int i=0; i<books.Count; i++) names[i] = books[1+i].Name;
+				return names; 
 			} 
 		}
 
@@ -222,8 +222,7 @@ namespace WELROFEN.Excel {
 		public string HorizontalAlignment {
 			
 			get { 
-				int xx = (int)range.HorizontalAlignment;
-				switch(xx) {
+				switch((int)range.HorizontalAlignment) {
 					case (int)Microsoft.Office.Interop.Excel.XlHAlign.xlHAlignRight:
 						return "right"; 
 					case (int)Microsoft.Office.Interop.Excel.XlHAlign.xlHAlignLeft:
@@ -315,9 +314,9 @@ namespace WELROFEN.Excel {
 
 		public string[] SheetNames { 
 			get { 
-				string[] xx = new string[sheets.Count];
-				for(int i=0; i<sheets.Count; i++) xx[i] = ((Excel.Worksheet)sheets[1+i]).Name;
-				return xx; 
+				string[] names = new string[sheets.Count];
+				for(int i=0; i<sheets.Count; i++) names[i] = ((Excel.Worksheet)sheets[1+i]).Name;
+				return names; 
 			} 
 		}
 
@@ -379,8 +378,7 @@ namespace WELROFEN.Excel {
 			get {
 				Version v = Assembly.GetExecutingAssembly().GetName().Version;
 				// The minor number is padded to two digits, so 1.5 becomes "1.05".
-				string ss = v.Major.ToString() + "." + v.Minor.ToString("D2");
-				return ss;
+				return v.Major.ToString() + "." + v.Minor.ToString("D2");
 			} 
 		}
 
@@ -391,33 +389,33 @@ namespace WELROFEN.Excel {
 				excel.Visible = value; 
 				// Sets topmost once and then reapplies the stored flag, so the window is raised
 				// even when it is not kept topmost.
-				bool xx = TopMost;
+				bool wasTopMost = TopMost;
 				TopMost = true;
-				TopMost = xx;
+				TopMost = wasTopMost;
 			}
 		}
 
 		public object VisibleObjects {
 
 			get { 
-				bool [] vv = new bool[4];
-				vv[0] = excel.DisplayFormulaBar;
-				vv[1] = excel.DisplayStatusBar;
-				vv[2] = excel.DisplayScrollBars;
-				vv[3] = excel.DisplayExcel4Menus;
-				vv[3] = excel.CommandBars["Ribbon"].Controls[1].Height > 100;
+				bool [] visible = new bool[4];
+				visible[0] = excel.DisplayFormulaBar;
+				visible[1] = excel.DisplayStatusBar;
+				visible[2] = excel.DisplayScrollBars;
+				visible[3] = excel.DisplayExcel4Menus;
+				visible[3] = excel.CommandBars["Ribbon"].Controls[1].Height > 100;
 				
-				return vv; 
+				return visible; 
 			} 
 
 			set {
 				ActivateWorkbook(book.Name);
 				// Expects at least four flags: formula bar, status bar, scroll bars and ribbon.
-				bool [] vv = Extensions.ConvertToBoolVec(value);
-				excel.DisplayFormulaBar = vv[0];
-				excel.DisplayStatusBar = vv[1];
-				excel.DisplayScrollBars = vv[2];
-				if(vv[3])
+				bool [] visible = Extensions.ConvertToBoolVec(value);
+				excel.DisplayFormulaBar = visible[0];
+				excel.DisplayStatusBar = visible[1];
+				excel.DisplayScrollBars = visible[2];
+				if(visible[3])
 					excel.ExecuteExcel4Macro("SHOW.TOOLBAR(\"Ribbon\",True)");
 				else
 					excel.ExecuteExcel4Macro("SHOW.TOOLBAR(\"Ribbon\",False)");
@@ -527,7 +525,7 @@ namespace WELROFEN.Excel {
 				return values;
 			} catch {
 				return new int[4];
-			} finally {}
+			}
 		}
 
 		public void Activate() {
@@ -551,10 +549,10 @@ namespace WELROFEN.Excel {
  		public void AddBook(int nb) {
 			// SheetsInNewWorkbook is changed only so that the new book gets nb sheets, then it is
 			// put back.
-			int zz = excel.SheetsInNewWorkbook;
+			int sheetsInNewWorkbook = excel.SheetsInNewWorkbook;
 			excel.SheetsInNewWorkbook = nb;
 			books.Add();
-			excel.SheetsInNewWorkbook = zz;
+			excel.SheetsInNewWorkbook = sheetsInNewWorkbook;
 		}
 
 		public void AddNamedRange(string name, string rangeAddress) {
@@ -573,8 +571,7 @@ namespace WELROFEN.Excel {
 		}
 
 		public object ExecuteExcel4(string command) {
-			var rt = excel.ExecuteExcel4Macro(command);
-			return rt;
+			return excel.ExecuteExcel4Macro(command);
 		}
 
 		/// <summary>
@@ -582,13 +579,12 @@ namespace WELROFEN.Excel {
 		/// negative gives an empty string.
 		/// </summary>
 		public string GetColName(int number) {
-			int num = number;
             string res = String.Empty;
-            while (num > 0)
+            while (number > 0)
             {
-                int nu = (num - 1) % 26;
+                int nu = (number - 1) % letters.Length;
                 res = Convert.ToChar(65 + nu).ToString() + res; 
-                num = (num - nu) / 26;
+                number = (number - nu) / letters.Length;
             }
             return res;
 		}
@@ -610,8 +606,8 @@ namespace WELROFEN.Excel {
 				for(int n=0; n<rcols.Length; n++) {
 					string sp = GetColName(rcols[n]);
 					// Builds a whole-column address such as "C:C".
-					Excel.Range rg2 = GetRangeObject(sp+":"+sp);
-					retc[n] = Convert.ToInt32(rg2.ColumnWidth);
+					Excel.Range column = GetRangeObject(sp+":"+sp);
+					retc[n] = Convert.ToInt32(column.ColumnWidth);
 				}
 				return retc;
 			} catch(Exception ex) {
@@ -621,13 +617,13 @@ namespace WELROFEN.Excel {
 		}
 
 		public double GetDPIFactor() {
-			int dpiPercentage;
+			int dpi;
 			Process p = Process.GetProcessById(0);
 			using (Graphics gfx = Graphics.FromHwnd(p.MainWindowHandle)) {
-			   dpiPercentage = (int)gfx.DpiX;
+			   dpi = (int)gfx.DpiX;
 			}
 			// Reduces to dpi/96: 96 dpi gives 1.0, 120 dpi gives 1.25, 144 dpi gives 1.5.
-			return (double)0.01*dpiPercentage*100.0/96.0; // Normalized to screen resolution of 96dpi
+			return 0.01*dpi*100.0/96.0; // Normalized to screen resolution of 96dpi
 		}
 
 
@@ -677,15 +673,15 @@ namespace WELROFEN.Excel {
 		/// </summary>
 		public void Open(string fileName, bool readOnly) {
 			if(fileName.Contains(",")) {
-				string [] nc = fileName.Split(',');
-				for(int n=0; n<nc.Length; n++)
+				string [] names = fileName.Split(',');
+				for(int n=0; n<names.Length; n++)
 					if(readOnly)
-						books.Open(nc[n].Trim(),System.Type.Missing,(System.Boolean)true);
+						books.Open(names[n].Trim(),System.Type.Missing,true);
 					else
-						books.Open(nc[n].Trim());
+						books.Open(names[n].Trim());
 			} else {
 				if(readOnly)
-					books.Open(fileName,System.Type.Missing,(System.Boolean)true);
+					books.Open(fileName,System.Type.Missing,true);
 				else
 					books.Open(fileName);
 			}
@@ -780,9 +776,9 @@ namespace WELROFEN.Excel {
 		public void Restore() { 
 			excel.WindowState = Excel.XlWindowState.xlNormal; 
 			excel.Visible = true;
-			bool xx = topMost;
+			bool wasTopMost = topMost;
 			TopMost = true;
-			TopMost = xx;
+			TopMost = wasTopMost;
 		}
 
 		/// <summary>
@@ -1024,9 +1020,9 @@ namespace WELROFEN.Excel {
 				excel.DisplayAlerts = false;
 				// An empty password is passed as Type.Missing so Excel treats it as not given.
 				// Unlike SaveAs, the value is not trimmed first.
-				object pass = ((password=="") ? System.Type.Missing : (object)password);
-				object wpass = ((writePassword=="") ? System.Type.Missing : (object)writePassword);														
-				book.SaveAs(fileName, fileMode, pass, wpass, (object)readOnly, (object)createBackup);																		
+				object pass = ((password=="") ? System.Type.Missing : password);
+				object wpass = ((writePassword=="") ? System.Type.Missing : writePassword);														
+				book.SaveAs(fileName, fileMode, pass, wpass, readOnly, createBackup);																		
 			} 
 			catch(Exception ex) {
 				throw new Exception(ex.Message);
@@ -1069,8 +1065,8 @@ namespace WELROFEN.Excel {
 					wcols = new int[] {(int)wdths};
 				for(int n=0; n<rcols.Length; n++) {
 					string sp = GetColName(rcols[n]);
-					Excel.Range rg2 = GetRangeObject(sp+":"+sp);
-					rg2.ColumnWidth = wcols[n];
+					Excel.Range column = GetRangeObject(sp+":"+sp);
+					column.ColumnWidth = wcols[n];
 				}
 			} catch(Exception ex) {
 				MessageBox.Show(ex.Message);
@@ -1099,8 +1095,8 @@ namespace WELROFEN.Excel {
 					hrows = new int[] {(int)heights};
 				for(int n=0; n<rrows.Length; n++) {
 					// Builds a whole-row address such as "3:3".
-					Excel.Range rg2 = GetRangeObject(rrows[n]+":"+rrows[n]);
-					rg2.RowHeight = hrows[n];
+					Excel.Range row = GetRangeObject(rrows[n]+":"+rrows[n]);
+					row.RowHeight = hrows[n];
 				}
 			} catch(Exception ex) {
 				MessageBox.Show(ex.Message);
@@ -1212,9 +1208,9 @@ namespace WELROFEN.Excel {
 			if(MatrixDataRange.Trim() != "") {
 				sheet = (Excel.Worksheet)excel.ActiveWorkbook.ActiveSheet;
 				range = GetRangeObject(MatrixDataRange);
-				object dd = range.Value2;
-				DataChanged(dd);
-				CellDataChanged(dd);			
+				object data = range.Value2;
+				DataChanged(data);
+				CellDataChanged(data);			
 				SheetDataChanged();
 			}
 		}
