@@ -27,10 +27,10 @@ namespace WELROFEN.Excel
 
             if (values is double[])
             {
-                var iVx = (double[])values;
-                var res = new bool[iVx.Length];
+                var dVx = (double[])values;
+                var res = new bool[dVx.Length];
                 // Exact comparison, so 0.9999999 maps to false.
-                for (int n = 0; n < res.Length; n++) res[n] = iVx[n] == 1.0;
+                for (int n = 0; n < res.Length; n++) res[n] = dVx[n] == 1.0;
                 return res;
             }
 
@@ -44,12 +44,12 @@ namespace WELROFEN.Excel
         public static int[] ConvertToIntVec<T>(this T[] values)
         {
 
-            var sz = new int[values.Length];
+            var res = new int[values.Length];
             // Convert.ToInt32 rounds half to even (2.5 gives 2, 3.5 gives 4). It throws
             // OverflowException outside the int range and maps a null element to 0.
-            for (int n = 0; n < values.Length; n++) sz[n] = Convert.ToInt32(values[n]);
+            for (int n = 0; n < values.Length; n++) res[n] = Convert.ToInt32(values[n]);
 
-            return sz;
+            return res;
 
         }
 
@@ -191,7 +191,7 @@ namespace WELROFEN.Excel
                 // A single value becomes a 1x1 grid.
                 var res = new object[1, 1];
 
-                res[0, 0] = (bool)values;
+                res[0, 0] = values;
                 return res;
             }
 
@@ -199,7 +199,7 @@ namespace WELROFEN.Excel
             {
                 var res = new object[1, 1];
 
-                res[0, 0] = (string)values;
+                res[0, 0] = values;
                 return res;
             }
 
@@ -207,7 +207,7 @@ namespace WELROFEN.Excel
             {
                 var res = new object[1, 1];
 
-                res[0, 0] = (int)values;
+                res[0, 0] = values;
                 return res;
             }
 
@@ -215,7 +215,7 @@ namespace WELROFEN.Excel
             {
                 var res = new object[1, 1];
 
-                res[0, 0] = (double)values;
+                res[0, 0] = values;
                 return res;
             }
 
