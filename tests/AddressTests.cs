@@ -3,7 +3,7 @@ using Xunit;
 
 namespace WELROFEN.Excel.Tests {
 
-	/// <summary>Jobs 13 and 14: addresses and conversions.</summary>
+	/// <summary>Addresses and conversions.</summary>
 	public class AddressTests {
 
 		[Fact]

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace WELROFEN.Excel.Tests {
 
-	/// <summary>Jobs 1-8: start and close, workbooks, files, sheets, data and its events.</summary>
+	/// <summary>Start and close, workbooks, files, sheets, data and its events.</summary>
 	public class BookTests {
 
 		[Fact]

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace WELROFEN.Excel.Tests {
 
-	/// <summary>Jobs 9-12 and 18: cell formats, columns and rows, the clipboard, names and printing.</summary>
+	/// <summary>Cell formats, columns and rows, the clipboard, names and printing.</summary>
 	public class FormatTests {
 
 		[Fact]

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace WELROFEN.Excel.Tests {
 
-	/// <summary>Jobs 15-17 and 19: the application, its window, macros and the user's closing.</summary>
+	/// <summary>The application, its window, macros and the user's closing.</summary>
 	public class WindowTests {
 
 		[Fact]
