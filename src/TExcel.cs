@@ -130,12 +130,12 @@ namespace WELROFEN.Excel {
 
 		public int[] BackColor {			
 			get { 
-				System.Drawing.Color xc = System.Drawing.ColorTranslator.FromOle(Convert.ToInt32(range.Interior.Color));
+				System.Drawing.Color xc = BackGroundColor;
 				int[] tuple = {xc.R, xc.G, xc.B};
 				return tuple;
 			}
 			set { 
-				range.Interior.Color = System.Drawing.ColorTranslator.ToOle(System.Drawing.Color.FromArgb(value[0], value[1], value[2]));  
+				BackGroundColor = System.Drawing.Color.FromArgb(value[0], value[1], value[2]);  
 			}
 		}
 
